@@ -61,8 +61,7 @@ public class GameTests
         Assert.Equal(0, Page());
         Host.Run("click Next");
         Assert.Equal(1, Page());
-        Host.Run("click Next");
-        Host.Run("click Next");
+        for (int i = 0; i < 3; i++) Host.Run("click Next");
         Assert.Equal(2, Page());
         Assert.Single(title.guidePanels, p => p.activeSelf);
     }
@@ -167,9 +166,10 @@ public class GameTests
         Assert.Contains("sound Cat: Meow", Host.Run("press LeftShift"));
         Assert.Equal(3f, body.linearVelocity.y);
         body.linearVelocity = new Vector3(0f, 0f, 0f);
+        Host.Run("wait 5");
         Assert.DoesNotContain("Meow", Host.Run("press LeftShift"));
         Assert.Equal(3f, body.linearVelocity.y);
-        Host.Run("wait 10");
+        Host.Run("wait 5");
         Assert.Contains("sound Cat: Meow", Host.Run("press LeftShift"));
 
         body.linearVelocity = new Vector3(0f, 0f, 0f);
@@ -182,22 +182,26 @@ public class GameTests
     [Fact]
     public void CatEatsFoodThatComesBackOnTheFirstEmptyBowl()
     {
-        Host.Start("Main");
+        bool Full(GameObject bowl) => bowl.transform.Find("Food").gameObject.activeSelf;
+        for (int i = 0; i < 20; i++)
+        {
+            Host.Start("Main");
+            Assert.Equal(2, Host.Find<FoodManager>("FoodManager").bowls.Count(Full));
+        }
         var food = Host.Find<FoodManager>("FoodManager");
         var cat = Host.Find<Cat>("Cat");
-        bool Full(GameObject bowl) => bowl.transform.Find("Food").gameObject.activeSelf;
         var full = food.bowls.Where(Full).ToArray();
-        Assert.Equal(2, full.Length);
+        var near = new Vector3(1.5f, 0.5f, 0f);
 
         cat.stamina = 10f;
-        cat.transform.position = full[0].transform.position;
+        cat.transform.position = full[0].transform.position + near;
         var screen = Host.Run("wait 0.02");
         cat.transform.position = new Vector3(0f, 0.5f, 0f);
         Assert.False(Full(full[0]));
         Assert.Equal(90f, cat.stamina);
         Assert.Contains("sound Cat: Eat", screen);
 
-        cat.transform.position = full[1].transform.position;
+        cat.transform.position = full[1].transform.position + near;
         Host.Run("wait 0.02");
         cat.transform.position = new Vector3(0f, 0.5f, 0f);
         Assert.Equal(100f, cat.stamina);
