@@ -86,8 +86,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
-        internal bool isActiveAndEnabled => enabled && !destroyed && gameObject.activeInHierarchy;
+        internal bool isActive => !destroyed && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -229,14 +228,14 @@ namespace UnityEngine
                 behaviour.awoken = true;
                 behaviour.Send("Awake");
             }
-            foreach (var behaviour in Live<MonoBehaviour>().Where(b => !b.started && b.isActiveAndEnabled))
+            foreach (var behaviour in Live<MonoBehaviour>().Where(b => !b.started && b.isActive))
             {
                 behaviour.started = true;
                 behaviour.Send("Start");
             }
             Physics.Simulate();
             foreach (var behaviour in Live<MonoBehaviour>().Where(b => b.started))
-                if (behaviour.isActiveAndEnabled) behaviour.Send("Update");
+                if (behaviour.isActive) behaviour.Send("Update");
 
             foreach (var routine in routines.ToList())
             {

@@ -40,7 +40,7 @@ namespace UnityEngine.UI
         /// <summary>A click only reaches the listeners of an active, interactable button.</summary>
         public void Click()
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (interactable && isActive) onClick.Invoke();
         }
     }
 

@@ -75,11 +75,9 @@ public class GameTests
         Host.Run("click Option");
         Assert.True(title.Option.activeSelf);
         Assert.False(title.MainMenu.activeSelf || title.GameLogo.activeSelf);
-        Host.Run("slide Master -20");
-        Host.Run("slide BGM -10");
-        Host.Run("slide SFX -5");
         foreach (var (name, value) in new[] { ("Master", -20f), ("BGM", -10f), ("SFX", -5f) })
         {
+            Host.Run($"slide {name} {value}");
             Assert.True(mixer.GetFloat(name, out var set));
             Assert.Equal(value, set);
         }
@@ -93,20 +91,18 @@ public class GameTests
     {
         Host.Start("Title");
         var title = Host.Find<TitleManager>("TitleManager");
-        Host.Run("click Cat");
-        Assert.True(title.CatSay.activeSelf);
-        Assert.False(title.HumBtn.interactable);
-        Host.Run("click Human");
-        Assert.False(title.HumanSay.activeSelf);
-        Host.Run("click Cat");
-        Assert.False(title.CatSay.activeSelf);
-        Assert.True(title.HumBtn.interactable && title.MainMenu.activeSelf);
-        Host.Run("click Human");
-        Assert.True(title.HumanSay.activeSelf);
-        Assert.False(title.CatBtn.interactable);
-        Host.Run("click Human");
-        Assert.False(title.HumanSay.activeSelf);
-        Assert.True(title.CatBtn.interactable);
+        var blurbs = new[] { ("Cat", "Human", title.CatSay, title.HumBtn), ("Human", "Cat", title.HumanSay, title.CatBtn) };
+        foreach (var (button, other, say, otherButton) in blurbs)
+        {
+            Host.Run("click " + button);
+            Assert.True(say.activeSelf);
+            Assert.False(otherButton.interactable);
+            Host.Run("click " + other);
+            Assert.Single(new[] { title.CatSay, title.HumanSay }, panel => panel.activeSelf);
+            Host.Run("click " + button);
+            Assert.False(say.activeSelf);
+            Assert.True(otherButton.interactable && title.MainMenu.activeSelf);
+        }
     }
 
     [Fact]
