@@ -85,7 +85,7 @@ public static class Host
     {
         var screen = new StringBuilder($"[{SceneManager.GetActiveScene().name}] {Time.time:0.00}s\n");
         foreach (var text in Object.FindObjectsOfType<TMP_Text>())
-            screen.Append($"  {text.gameObject.name}: \"{text.text}\"{(text.color.a == 1f ? "" : $" alpha {text.color.a:0.00}")}\n");
+            screen.Append($"  {text.gameObject.name}: \"{text.text}\" alpha {text.color.a:0.00}\n");
         foreach (var image in Object.FindObjectsOfType<Image>())
             screen.Append($"  {image.gameObject.name}: alpha {image.color.a:0.00}\n");
         foreach (var slider in Object.FindObjectsOfType<Slider>())
