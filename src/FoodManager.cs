@@ -55,10 +55,10 @@ public class FoodManager : MonoBehaviour
     {
         // Scans every bowl, not only the initial two; at most one food is eaten per frame because
         // of the break.
-        foreach (GameObject selectedBowl in bowls)
+        foreach (GameObject bowl in bowls)
         {
-            Transform foodChild = selectedBowl.transform.Find("Food");
-            if (foodChild != null && foodChild.gameObject.activeSelf && Vector3.Distance(selectedBowl.transform.position, cat.transform.position) < 2f)
+            Transform foodChild = bowl.transform.Find("Food");
+            if (foodChild != null && foodChild.gameObject.activeSelf && Vector3.Distance(bowl.transform.position, cat.transform.position) < 2f)
             {
                 foodChild.gameObject.SetActive(false);
                 // Restores 80, so from 30 stamina the cat goes to 100 (capped), not 110.
