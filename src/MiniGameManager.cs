@@ -155,10 +155,10 @@ public class MiniGameManager : MonoBehaviour
         currentDestroyArea = destroyArea; // 제거 위치 설정
     }
 
-    void DestroyOneBubble(Transform spawnArea)
+    void DestroyOneBubble(Transform destroyArea)
     {
-        // spawnArea 기준 1 거리 내 거품 탐색
-        Collider2D[] bubbles = Physics2D.OverlapCircleAll(spawnArea.position, 1f);
+        // destroyArea 기준 1 거리 내 거품 탐색
+        Collider2D[] bubbles = Physics2D.OverlapCircleAll(destroyArea.position, 1f);
 
         if (bubbles.Length > 0 && bubbleDestructionCount < CatWinCount) // 최대 카운트 검사
         {
